@@ -1,0 +1,72 @@
+using Ixnetec.Licensing;
+using XmpCore;
+using System.IO;
+using XmpCore.Options;
+
+
+namespace BaXterX
+{
+    public static class Utility
+    {
+        /// <summary>
+        /// Checks to see whether or not the document contains
+        /// the Barbera namespace URI.
+        /// </summary>
+        /// <returns>Whether or not the document is a Barbera formatted eNote.</returns>
+        public static bool containsBarberaMetadata(Stream xmp_stream)
+        {
+            // The parsed result is discarded; the answer comes from the global schema registry,
+            // which parsing can fill with namespaces.
+            XmpMetaFactory.Parse(xmp_stream, (ParseOptions)null);
+
+            // The registry is process-wide, so a namespace registered earlier may make this true
+            // for a later document too.
+            return XmpMetaFactory.SchemaRegistry
+                                 .Namespaces
+                                 .ContainsKey(ElementNames.WGSS_NAMESPACE_URI);
+        }
+
+
+        /// <summary>
+        /// Checks to see whether or not the document contains
+        /// the Barbera namespace URI.
+        /// </summary>
+        /// <returns>Whether or not the document is a Barbera formatted eNote.</returns>
+        public static bool containsBarberaMetadata(string xmp_string)
+        {
+            // Same check as the stream overload, parsing from text instead.
+            XmpMetaFactory.ParseFromString(xmp_string, (ParseOptions)null);
+
+            return XmpMetaFactory.SchemaRegistry
+                                 .Namespaces
+                                 .ContainsKey(ElementNames.WGSS_NAMESPACE_URI);
+        }
+
+
+
+        public static void setLicense(string license)
+        {
+            m_license_validator.SetLicense(license);
+        }
+
+
+
+        /// <summary>
+        /// Checks the license for the provided feature name.
+        /// </summary>
+        /// <returns>Whether or not the provided feature exists in the asserted licensesource.</returns>
+        internal static bool checkLicense(string feature)
+        {
+            return m_license_validator.HasFeature(feature);
+        }
+
+        private static string m_license = "";
+
+        /// <summary>
+        /// Shared singleton validator, so the licence set here applies to every caller of
+        /// checkLicense.
+        /// </summary>
+        private static LicenseValidator m_license_validator = LicenseValidator.Instance;
+
+    }
+}
