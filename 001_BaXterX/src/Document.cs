@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using XmpCore;
 using System.Collections.Generic;
-using Barbera;
 using XmpCore.Options;
 
 namespace BaXterX

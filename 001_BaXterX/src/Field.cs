@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using XmpCore;
-using Barbera;
 using XmpCore.Options;
 
 namespace BaXterX

@@ -1,5 +1,4 @@
 using System;
-using Barbera;
 
 namespace BaXterX
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Barbera;
 using XmpCore;
 using Ionic.Zlib;
 using XmpCore.Options;

@@ -23,7 +23,7 @@ public class JwtPayloadData
 
   private DateTime UnixTimeToDateTime(double unixTimestamp)
   {
-    if (exp <= 0)
+    if (unixTimestamp <= 0)
     {
       throw new ArgumentException("unixTimestamp value must be positive");
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Newtonsoft.Json;
-using PCLCrypto;
 
 namespace Ixnetec.Licensing
 {
