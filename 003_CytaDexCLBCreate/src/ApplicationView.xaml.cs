@@ -153,24 +153,7 @@ namespace CytaDex.CLBCreate
                 {
                     // There are unsaved changes to something still open in the Editor so ask if document should be saved.
 
-                    string line1 = Properties.Resources.CloseWarningMsg1;
-                    string line2 = Properties.Resources.CloseWarningMsg2 + Environment.NewLine + "(" + viewModel.SelectedPath + ")";
-
-                    var settings = new MetroDialogSettings
-                    {
-                        AffirmativeButtonText = Properties.Resources.YesBtn,
-                        NegativeButtonText = Properties.Resources.NoBtn,
-                        FirstAuxiliaryButtonText = Properties.Resources.CancelBtn,
-                        DefaultButtonFocus = MessageDialogResult.Affirmative,
-                        ColorScheme = MetroDialogColorScheme.Theme,
-                        CustomResourceDictionary = new ResourceDictionary { Source = new Uri("pack://application:,,,/CytaDex.CLBCreate;component/Styles/MetroMessageDialogStyle.xaml") },
-                        AnimateShow = true,
-                        AnimateHide = false,
-                    };
-
-                    // Modal and blocking, so the close or session-end event waits for the user's
-                    // answer before it continues.
-                    var result = DialogManager.ShowModalMessageExternal(this, line1, line2, MessageDialogStyle.AffirmativeAndNegativeAndSingleAuxiliary, settings);
+                    var result = AskToSaveChanges(this, viewModel.SelectedPath);
                     switch (result)
                     {
                         case MessageDialogResult.Affirmative:
@@ -188,6 +171,32 @@ namespace CytaDex.CLBCreate
             }
 
             return cancelShutdown;
+        }
+
+        /// <summary>
+        /// Asks whether the changes to the document at path are to be saved: Affirmative is Yes,
+        /// Negative is No and FirstAuxiliary is Cancel.
+        /// </summary>
+        internal static MessageDialogResult AskToSaveChanges(MetroWindow owner, string path)
+        {
+            string line1 = Properties.Resources.CloseWarningMsg1;
+            string line2 = Properties.Resources.CloseWarningMsg2 + Environment.NewLine + "(" + path + ")";
+
+            var settings = new MetroDialogSettings
+            {
+                AffirmativeButtonText = Properties.Resources.YesBtn,
+                NegativeButtonText = Properties.Resources.NoBtn,
+                FirstAuxiliaryButtonText = Properties.Resources.CancelBtn,
+                DefaultButtonFocus = MessageDialogResult.Affirmative,
+                ColorScheme = MetroDialogColorScheme.Theme,
+                CustomResourceDictionary = new ResourceDictionary { Source = new Uri("pack://application:,,,/CytaDex.CLBCreate;component/Styles/MetroMessageDialogStyle.xaml") },
+                AnimateShow = true,
+                AnimateHide = false,
+            };
+
+            // Modal and blocking, so the close or session-end event waits for the user's
+            // answer before it continues.
+            return DialogManager.ShowModalMessageExternal(owner, line1, line2, MessageDialogStyle.AffirmativeAndNegativeAndSingleAuxiliary, settings);
         }
     }
 }

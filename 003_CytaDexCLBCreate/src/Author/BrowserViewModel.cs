@@ -63,7 +63,7 @@ namespace CytaDex.CLBCreate.Author
                 // There is no equality check, so assigning the same path again still notifies and
                 // calls the handler.
                 _selectedPath = value;
-                RaisePropertyChanged("SelectedPath");
+                OnPropertyChanged("SelectedPath");
 
                 if (OnSelectedPathChange != null)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 
 namespace CytaDex.CLBCreate.Settings
 {
@@ -14,6 +15,7 @@ namespace CytaDex.CLBCreate.Settings
         private string _region;
         private string _department;
         private string _team;
+        private ICommand _saveCmd;
 
         public BarcodeViewModel(SettingsModel settingsModel)
         {
@@ -78,6 +80,25 @@ namespace CytaDex.CLBCreate.Settings
                     _team = value;
                     OnPropertyChanged("Team");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Saves the edits into the shared settings, then into the settings store.
+        /// </summary>
+        public ICommand SaveCmd
+        {
+            get
+            {
+                if (_saveCmd == null)
+                {
+                    _saveCmd = new RelayCommand(p =>
+                    {
+                        this.Save();
+                        settingsModel.Save();
+                    });
+                }
+                return _saveCmd;
             }
         }
 
