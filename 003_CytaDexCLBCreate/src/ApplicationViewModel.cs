@@ -38,6 +38,8 @@ namespace CytaDex.CLBCreate
         /// </summary>
         public void Initialise()
         {
+            // Backspace would otherwise bring back the page shown before, such as the wizard.
+            ContentFrame.Navigated += (sender, evt) => ContentFrame.RemoveBackEntry();
             if (Properties.Settings.Default.TemplateDirectory.Trim().Length == 0)
             {
                 var fteViewModel = new FTEViewModel();

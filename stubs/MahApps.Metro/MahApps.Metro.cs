@@ -1,5 +1,6 @@
 // Stand-in for MahApps.Metro and MahApps.Metro.SimpleChildWindow (not served by any registry
 // here): plain WPF versions of the members CLB Create calls, without the Metro look.
+using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -132,7 +133,7 @@ namespace MahApps.Metro.SimpleChildWindow
     public class ChildWindow : ContentControl
     {
         private Window host;
-        private object result;
+        private TaskCompletionSource<object> closed;
 
         public string Title { get; set; }
         public bool IsModal { get; set; }
@@ -140,27 +141,36 @@ namespace MahApps.Metro.SimpleChildWindow
 
         public void Close(object result)
         {
-            this.result = result;
+            closed?.TrySetResult(result);
             host?.Close();
         }
 
-        internal object ShowDialog(Window owner)
+        /// <summary>
+        /// Shows the window once the caller has gone on; the task ends with the result it was
+        /// closed with, or null when its window was closed.
+        /// </summary>
+        internal Task<object> Show(Window owner)
         {
-            result = null;
-            host = new Window
+            closed = new TaskCompletionSource<object>();
+            TaskCompletionSource<object> shown = closed;
+            Dispatcher.BeginInvoke(new Action(() =>
             {
-                Owner = owner,
-                Title = Title,
-                Content = this,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-            };
-            host.ShowDialog();
-            // Detached so that the same child window can be shown again.
-            host.Content = null;
-            host = null;
-            return result;
+                host = new Window
+                {
+                    Owner = owner,
+                    Title = Title,
+                    Content = this,
+                    SizeToContent = SizeToContent.WidthAndHeight,
+                    ResizeMode = ResizeMode.NoResize,
+                    WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                };
+                host.ShowDialog();
+                // Detached so that the same child window can be shown again.
+                host.Content = null;
+                host = null;
+                shown.TrySetResult(null);
+            }));
+            return shown.Task;
         }
     }
 
@@ -174,10 +184,10 @@ namespace MahApps.Metro.SimpleChildWindow
         /// <summary>
         /// Shows the child window modally over its owner; the result is what it was closed with.
         /// </summary>
-        public static Task<TResult> ShowChildWindowAsync<TResult>(Window window, ChildWindow dialog, OverlayFillBehavior overlayFillBehavior)
+        public static async Task<TResult> ShowChildWindowAsync<TResult>(Window window, ChildWindow dialog, OverlayFillBehavior overlayFillBehavior)
         {
-            object result = dialog.ShowDialog(window);
-            return Task.FromResult(result is TResult ? (TResult)result : default(TResult));
+            object result = await dialog.Show(window);
+            return result is TResult ? (TResult)result : default(TResult);
         }
     }
 }

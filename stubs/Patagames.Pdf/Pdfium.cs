@@ -45,6 +45,14 @@ namespace Patagames.Pdf.Enums
         NoIncremental = 1,
     }
 
+    public enum SizeModes
+    {
+        FitToHeight,
+        FitToSize,
+        FitToWidth,
+        Zoom,
+    }
+
     public enum PageRotate
     {
         Normal = 0,
@@ -91,7 +99,7 @@ namespace Patagames.Pdf.Net
         /// <summary>
         /// Refused: the engine was never initialised with a licence key.
         /// </summary>
-        public static PdfDocument Load(Stream stream)
+        public static PdfDocument Load(Stream stream, PdfForms forms = null)
         {
             throw new InvalidOperationException("The PDF could not be loaded: the Pdfium engine is not initialised with a licence key.");
         }
@@ -154,8 +162,6 @@ namespace Patagames.Pdf.Net
 
     public class PdfForms
     {
-        private PdfForms() { }
-
         public PdfInteractiveForms InterForm { get { throw PdfCommon.NoDocument(); } }
     }
 

@@ -30,7 +30,6 @@ namespace CytaDex.CLBCreate.Author
         private readonly Store.IOService localStore = new Store.LocalStore();
         private readonly Stack<byte[]> undoStack = new Stack<byte[]>();
         private readonly Stack<byte[]> redoStack = new Stack<byte[]>();
-        private AuthorViewModel authorViewModel;
 
         private EditorView _view;
         private ListBox _thumbnailsList;
@@ -57,7 +56,6 @@ namespace CytaDex.CLBCreate.Author
 
         public EditorViewModel(AuthorViewModel vm)
         {
-            this.authorViewModel = vm;
         }
 
         public string Name
@@ -114,7 +112,7 @@ namespace CytaDex.CLBCreate.Author
                 {
                     if (value.SelectedIndex >= 0)
                     {
-                        View.PdfView.CurrentIndex = value.SelectedIndex;
+                        View.PdfView.ScrollToPage(value.SelectedIndex);
                     }
                 };
             }
@@ -473,17 +471,27 @@ namespace CytaDex.CLBCreate.Author
         }
 
         /// <summary>
-        /// Loads the document in stream into the model, the viewer and the thumbnails; a failure
-        /// is reported.
+        /// Loads the document in stream, with its forms, into the model, the viewer and the
+        /// thumbnails; a failure is reported. Loaded again after a change, the document is shown
+        /// where the viewer was.
         /// </summary>
         private bool LoadDocument(MemoryStream stream)
         {
             EndFieldEdit();
+            PdfViewerCtrl viewer = View.PdfView;
+            bool reload = viewer.Document != null;
+            double horizontalOffset = viewer.HorizontalOffset;
+            double verticalOffset = viewer.VerticalOffset;
             try
             {
                 stream.Position = 0;
-                PdfDocument document = PdfDocument.Load(stream);
-                View.PdfView.Document = document;
+                PdfDocument document = PdfDocument.Load(stream, new PdfForms());
+                viewer.Document = document;
+                if (reload)
+                {
+                    viewer.SetHorizontalOffset(horizontalOffset);
+                    viewer.SetVerticalOffset(verticalOffset);
+                }
                 model.PdfDoc = document;
                 model.DocStream = stream;
                 ThumbnailsList.ItemsSource = Enumerable.Range(1, model.TotalPages).Select(page => model.GetPageImage(page, 96)).ToList();
