@@ -52,12 +52,14 @@ public class BaXterXTests
     [Fact]
     public void BarberaMetadataIsFoundByItsNamespace()
     {
-        // The schema registry only grows, so the negative checks must come before any wgss packet
-        // is parsed in this process.
         Assert.False(Utility.containsBarberaMetadata(PlainPacket));
         Assert.False(Utility.containsBarberaMetadata(new MemoryStream(Encoding.UTF8.GetBytes(PlainPacket))));
 
         Assert.True(Utility.containsBarberaMetadata(new MemoryStream(Encoding.UTF8.GetBytes(FieldPacket))));
         Assert.True(Utility.containsBarberaMetadata(FieldPacket));
+
+        // A document without the metadata stays negative after another one has been checked.
+        Assert.False(Utility.containsBarberaMetadata(PlainPacket));
+        Assert.False(Utility.containsBarberaMetadata(new MemoryStream(Encoding.UTF8.GetBytes(PlainPacket))));
     }
 }

@@ -81,8 +81,10 @@ namespace BaXterX
                 CompressedStroke compressed_stroke = compressStroke(stroke);
 
                 string enc = XmpUtils.EncodeBase64(compressed_stroke.compressed_stroke);
-                // Appends without setting ordered-array options, unlike writeCompressedStrokes.
-                m_xmp.AppendArrayItem (WGSS_NAMESPACE_URI, ElementNames.COMPRESSED_PEN_DATA, enc);
+                // The ordered-array options let the first append create the array.
+                PropertyOptions opt = new PropertyOptions ();
+                opt.IsArrayOrdered = true;
+                m_xmp.AppendArrayItem (WGSS_NAMESPACE_URI, ElementNames.COMPRESSED_PEN_DATA, opt, enc, null);
             }
         }
 

@@ -70,6 +70,10 @@ namespace BaXterX
 
 		private void getXMPIslandsFromStream (Stream file_stream)
 		{
+			// Blocks from a previous stream are dropped, so each read starts afresh.
+			m_xmp_doc_block = null;
+			m_xmp_page_blocks.Clear ();
+			m_xmp_field_blocks.Clear ();
 			StreamReader reader = new StreamReader (file_stream);
 
 			string line;

@@ -1,6 +1,7 @@
 using Ixnetec.Licensing;
 using XmpCore;
 using System.IO;
+using System.Linq;
 using XmpCore.Options;
 
 
@@ -15,15 +16,11 @@ namespace BaXterX
         /// <returns>Whether or not the document is a Barbera formatted eNote.</returns>
         public static bool containsBarberaMetadata(Stream xmp_stream)
         {
-            // The parsed result is discarded; the answer comes from the global schema registry,
-            // which parsing can fill with namespaces.
-            XmpMetaFactory.Parse(xmp_stream, (ParseOptions)null);
-
-            // The registry is process-wide, so a namespace registered earlier may make this true
-            // for a later document too.
-            return XmpMetaFactory.SchemaRegistry
-                                 .Namespaces
-                                 .ContainsKey(ElementNames.WGSS_NAMESPACE_URI);
+            // The answer comes from the parsed document's own properties, not from the
+            // process-wide schema registry, which keeps namespaces from earlier documents.
+            return XmpMetaFactory.Parse(xmp_stream, (ParseOptions)null)
+                                 .Properties
+                                 .Any(property => property.Namespace == ElementNames.WGSS_NAMESPACE_URI);
         }
 
 
@@ -35,11 +32,9 @@ namespace BaXterX
         public static bool containsBarberaMetadata(string xmp_string)
         {
             // Same check as the stream overload, parsing from text instead.
-            XmpMetaFactory.ParseFromString(xmp_string, (ParseOptions)null);
-
-            return XmpMetaFactory.SchemaRegistry
-                                 .Namespaces
-                                 .ContainsKey(ElementNames.WGSS_NAMESPACE_URI);
+            return XmpMetaFactory.ParseFromString(xmp_string, (ParseOptions)null)
+                                 .Properties
+                                 .Any(property => property.Namespace == ElementNames.WGSS_NAMESPACE_URI);
         }
 
 
