@@ -60,7 +60,8 @@ namespace CytaDex.CLBCreate.Author {
         /// </summary>
         void DraggedFieldDecorator_Unloaded(object sender, System.Windows.RoutedEventArgs e) {
             if(adorner!=null) {
-                AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(this);
+                // The decorator has left the visual tree by now, so the layer is the adorner's parent.
+                AdornerLayer adornerLayer = System.Windows.Media.VisualTreeHelper.GetParent(adorner) as AdornerLayer;
                 if(adornerLayer!=null) {
                     adornerLayer.Remove(adorner);
                 }

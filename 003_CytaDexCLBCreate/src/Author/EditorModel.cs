@@ -184,11 +184,11 @@ namespace CytaDex.CLBCreate.Author
             WriteableBitmap target = null;
             if (_pdfDoc != null)
             {
-                // pageNumber is one-based. The bitmap size is the page size truncated to whole
-                // points.
+                // pageNumber is one-based. The bitmap size is the page size at dpi pixels per inch
+                // (72 points), truncated to whole pixels.
                 var page = _pdfDoc.Pages[pageNumber - 1];
-                int page_dev_width = (int)page.Width;
-                int page_dev_heigth = (int)page.Height;
+                int page_dev_width = (int)(page.Width * dpi / 72);
+                int page_dev_heigth = (int)(page.Height * dpi / 72);
 
                 using (PdfBitmap bmp = new PdfBitmap(page_dev_width, page_dev_heigth, true))
                 {
@@ -732,6 +732,11 @@ namespace CytaDex.CLBCreate.Author
             foreach (PdfPage page in _pdfDoc.Pages)
             {
                 var pageIndex = _pdfDoc.Pages.GetPageIndex(page);
+                // Only pages that carry a barcode get page metadata.
+                if (pageIndex >= barcodes.Count)
+                {
+                    break;
+                }
 
                 Page xmlPage = null;
                 if (page.Dictionary.ContainsKey("Metadata"))
@@ -756,8 +761,6 @@ namespace CytaDex.CLBCreate.Author
                 }
 
                 xmlPage.pdfPage = (pageIndex + 1).ToString();
-                // barcodes is indexed by page, so it must hold at least as many entries as the
-                // document has pages.
                 xmlPage.uuid = barcodes[pageIndex];
                 xmlPage.uuid_type = Enum.GetName(typeof(BarcodeSymbology), barcodeSym);
                 xmlPage.fieldIDList = pageFieldList;
@@ -804,7 +807,8 @@ namespace CytaDex.CLBCreate.Author
                 }                
                 else
                 {
-                    meta = currentField.metaData;
+                    // A copy, so the field in memory keeps its metadata if the update fails.
+                    meta = new Field(currentField.metaData.toXMP());
                     // Edges moving by 0.5 or less do not count as a change, so small rounding in
                     // the rectangle does not rewrite the metadata.
                     changed = (meta.tag != tag) ||
@@ -830,17 +834,13 @@ namespace CytaDex.CLBCreate.Author
                     meta.tag = tag;
                     meta.required = isRequired;
 
-                    currentField.rect = rect;
-                    currentField.isRequired = isRequired;
-                    currentField.metaData = meta;
-                    
                     //update on the Document
                     var control = GetControlByObjNumber(currentField.objNumber);
                     var fieldDic = control.Field.Dictionary;
 
                     SetMetadata(meta.toXMP(), fieldDic);
 
-                    control.Dictionary.SetRectAt("Rect", currentField.rect);
+                    control.Dictionary.SetRectAt("Rect", rect);
 
                     // Only a switch between text and signature changes /FT. Other FieldType values
                     // keep the field as a text field.
@@ -855,13 +855,18 @@ namespace CytaDex.CLBCreate.Author
                         currentField.type = FormFieldTypes.FPDF_FORMFIELD_TEXTFIELD;
                     }
 
+                    // The field in memory follows only once the document holds the change.
+                    currentField.rect = rect;
+                    currentField.isRequired = isRequired;
+                    currentField.metaData = meta;
                     succeeded = true;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                MessageBox.Show(e.ToString(), "Error during the field update");
             }
-            // Any exception, or an unchanged field, returns false.
+            // An unchanged field, or one whose update failed and was shown, returns false.
             return succeeded;
         }
 

@@ -39,6 +39,7 @@ namespace CytaDex.CLBCreate.Author {
 		public MouseMoveDelegate MouseMoveCallback;
 
 		bool dragging;
+		static Cursor grabbingCursor;
 
 		public PdfViewerCtrl() : base() {
 			// Annotations are rendered, while form-field drawing is suppressed by DrawFillForms.
@@ -70,8 +71,15 @@ namespace CytaDex.CLBCreate.Author {
 			dragging = Keyboard.IsKeyDown(Key.Space);
 			if (dragging || MouseDownCallback == null || !MouseDownCallback(e)) {
 				base.OnMouseDown(e);
-				System.Windows.Resources.StreamResourceInfo streamInfo = System.Windows.Application.GetResourceStream(new Uri("Assets/grabbing.cur", UriKind.Relative));
-				Cursor = new Cursor(streamInfo.Stream);
+				if (dragging) {
+					// The cursor is read once and reused for every drag.
+					if (grabbingCursor == null) {
+						System.Windows.Resources.StreamResourceInfo streamInfo = System.Windows.Application.GetResourceStream(new Uri("Assets/grabbing.cur", UriKind.Relative));
+						using (streamInfo.Stream)
+							grabbingCursor = new Cursor(streamInfo.Stream);
+					}
+					Cursor = grabbingCursor;
+				}
 			}
 		}
 

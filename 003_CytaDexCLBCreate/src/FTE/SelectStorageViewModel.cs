@@ -156,7 +156,8 @@ namespace CytaDex.CLBCreate.FTE
 
         /// <summary>
         /// Default always resolves the folder again and ignores the one shown. A custom folder is
-        /// created if it is missing, and CreateDirectory also succeeds when it already exists.
+        /// created if it is missing, and CreateDirectory also succeeds when it already exists; one
+        /// that can't be created is reported and the page stays.
         /// </summary>
         private void Next()
         {
@@ -170,7 +171,16 @@ namespace CytaDex.CLBCreate.FTE
             }
             else
             {
-                System.IO.Directory.CreateDirectory(TemplateDirectory);
+                try
+                {
+                    System.IO.Directory.CreateDirectory(TemplateDirectory);
+                }
+                catch (Exception e)
+                {
+                    // A folder that can't be made keeps the user on this page.
+                    MessageBox.Show(e.Message, "Storage");
+                    return;
+                }
             }
 
             // Saved before navigating so later pages and later runs see the chosen folder.
