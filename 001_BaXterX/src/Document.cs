@@ -158,8 +158,8 @@ namespace BaXterX
 				{		
 					// A non-numeric item makes ConvertToInteger throw, so one bad entry fails the
 					// whole getter.
-					int pageCommmpletion = XmpUtils.ConvertToInteger (""+ m_xmp.GetArrayItem (WGSS_NAMESPACE_URI, ElementNames.PAGE_COMPLETION_ORDER, i));
-					list.Add (pageCommmpletion);
+					int pageCompletion = XmpUtils.ConvertToInteger (""+ m_xmp.GetArrayItem (WGSS_NAMESPACE_URI, ElementNames.PAGE_COMPLETION_ORDER, i));
+					list.Add (pageCompletion);
 				}
 
 				return list;

@@ -164,10 +164,10 @@ namespace BaXterX
 
         private Stroke decompressStroke(CompressedStroke stroke)
         {
-            string ls = ZlibStream.UncompressString(stroke.compressed_stroke);
-            if (ls.Contains(";"))
+            string stroke_string = ZlibStream.UncompressString(stroke.compressed_stroke);
+            if (stroke_string.Contains(";"))
             {
-                return new Stroke(ls);
+                return new Stroke(stroke_string);
             }
             return null;
 

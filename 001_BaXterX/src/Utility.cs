@@ -2,7 +2,6 @@ using Ixnetec.Licensing;
 using XmpCore;
 using System.IO;
 using System.Linq;
-using XmpCore.Options;
 
 
 namespace BaXterX
@@ -18,7 +17,7 @@ namespace BaXterX
         {
             // The answer comes from the parsed document's own properties, not from the
             // process-wide schema registry, which keeps namespaces from earlier documents.
-            return XmpMetaFactory.Parse(xmp_stream, (ParseOptions)null)
+            return XmpMetaFactory.Parse(xmp_stream, null)
                                  .Properties
                                  .Any(property => property.Namespace == ElementNames.WGSS_NAMESPACE_URI);
         }
@@ -32,7 +31,7 @@ namespace BaXterX
         public static bool containsBarberaMetadata(string xmp_string)
         {
             // Same check as the stream overload, parsing from text instead.
-            return XmpMetaFactory.ParseFromString(xmp_string, (ParseOptions)null)
+            return XmpMetaFactory.ParseFromString(xmp_string, null)
                                  .Properties
                                  .Any(property => property.Namespace == ElementNames.WGSS_NAMESPACE_URI);
         }
