@@ -41,7 +41,6 @@ namespace CytaDex.CLBCreate.Author {
                 if(adornerLayer!=null) {
                     // DataContext must be the ContentControl being framed.
                     ContentControl designerItem = this.DataContext as ContentControl;
-                    System.Windows.Media.VisualTreeHelper.GetParent(designerItem);
                     adorner = new ResizeAdorner(designerItem);
                     adornerLayer.Add(adorner);
                     if (ShowDecorator)
@@ -69,11 +68,11 @@ namespace CytaDex.CLBCreate.Author {
             }
         }
         static void ShowDecoratorProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            DraggedFieldDecorator ff = (DraggedFieldDecorator)d;
+            DraggedFieldDecorator decorator = (DraggedFieldDecorator)d;
             if ((bool)e.NewValue)
-                ff.ShowAdorner();
+                decorator.ShowAdorner();
             else
-                ff.HideAdorner();
+                decorator.HideAdorner();
 
         }
     }

@@ -188,13 +188,13 @@ namespace CytaDex.CLBCreate.Author
                 // (72 points), truncated to whole pixels.
                 var page = _pdfDoc.Pages[pageNumber - 1];
                 int page_dev_width = (int)(page.Width * dpi / 72);
-                int page_dev_heigth = (int)(page.Height * dpi / 72);
+                int page_dev_height = (int)(page.Height * dpi / 72);
 
-                using (PdfBitmap bmp = new PdfBitmap(page_dev_width, page_dev_heigth, true))
+                using (PdfBitmap bmp = new PdfBitmap(page_dev_width, page_dev_height, true))
                 {
-                    bmp.FillRect(0, 0, page_dev_width, page_dev_heigth, System.Drawing.Color.White);
+                    bmp.FillRect(0, 0, page_dev_width, page_dev_height, System.Drawing.Color.White);
 
-                    page.Render(bmp, 0, 0, page_dev_width, page_dev_heigth, PageRotate.Normal,
+                    page.Render(bmp, 0, 0, page_dev_width, page_dev_height, PageRotate.Normal,
                                         RenderFlags.FPDF_ANNOT | RenderFlags.FPDF_RENDER_NO_SMOOTHPATH | (RenderFlags)0x8000);
 
                     target = new WriteableBitmap(bmp.Width,
@@ -994,8 +994,7 @@ namespace CytaDex.CLBCreate.Author
             {
                 // Remove metadata for this field
                 var acroForm = (_pdfDoc.Root["AcroForm"] as PdfTypeIndirect).Direct as PdfTypeDictionary;
-                var obj = acroForm["Fields"];
-                var array = obj as PdfTypeArray;
+                var array = acroForm["Fields"] as PdfTypeArray;
                 foreach (var item in array)
                 {
                     var dictionary = (item as PdfTypeIndirect).Direct as PdfTypeDictionary;
@@ -1045,8 +1044,7 @@ namespace CytaDex.CLBCreate.Author
                     if (_pdfDoc.Root.ContainsKey("AcroForm"))
                     {
                         var acroForm = (_pdfDoc.Root["AcroForm"] as PdfTypeIndirect).Direct as PdfTypeDictionary;
-                        var obj = acroForm["Fields"];
-                        var array = obj as PdfTypeArray;
+                        var array = acroForm["Fields"] as PdfTypeArray;
                         foreach (var item in array)
                         {
                             var dictionary = (item as PdfTypeIndirect).Direct as PdfTypeDictionary;
@@ -1077,12 +1075,12 @@ namespace CytaDex.CLBCreate.Author
             int barcodeSum = 0;
             int tempDigit = 0;
             
-            for (int positionMultipler = 1; positionMultipler <= barcodeStr.Length; positionMultipler++)
+            for (int positionMultiplier = 1; positionMultiplier <= barcodeStr.Length; positionMultiplier++)
             {
-                tempDigit = Convert.ToInt32(barcodeStr.Substring(barcodeStr.Length - positionMultipler, 1));
+                tempDigit = Convert.ToInt32(barcodeStr.Substring(barcodeStr.Length - positionMultiplier, 1));
                               
 
-                if ((positionMultipler % 2 != 0))
+                if ((positionMultiplier % 2 != 0))
                 {
                     barcodeSum += (tempDigit * 3);
                 }

@@ -7,10 +7,6 @@ using Patagames.Pdf.Enums;
 using Patagames.Pdf.Net;
 using Patagames.Pdf.Net.Controls.Wpf;
 
-using MSave = System.Windows.Forms.MessageBox;
-using MSaveB = System.Windows.Forms.MessageBoxButtons;
-using MSaveI = System.Windows.Forms.MessageBoxIcon;
-
 namespace CytaDex.CLBCreate.Author
 {
     /// <summary>

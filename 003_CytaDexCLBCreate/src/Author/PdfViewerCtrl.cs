@@ -141,7 +141,7 @@ namespace CytaDex.CLBCreate.Author {
 
 		protected override int VisualChildrenCount {
 			get {
-				return ((UIElement)GetValue(ChildProperty)) == null ? 0 : 1;
+				return GetValue(ChildProperty) == null ? 0 : 1;
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace CytaDex.CLBCreate.Author {
 		}
 
 		protected override Size MeasureOverride(Size availableSize) {
-			UIElement child = ((UIElement)GetValue(ChildProperty));
+			UIElement child = (UIElement)GetValue(ChildProperty);
 			if (child != null)
 				child.Measure(availableSize);
 
@@ -159,7 +159,7 @@ namespace CytaDex.CLBCreate.Author {
 		}
 
 		protected override Size ArrangeOverride(Size finalSize) {
-			UIElement child = ((UIElement)GetValue(ChildProperty));
+			UIElement child = (UIElement)GetValue(ChildProperty);
 
 			// The child covers the whole control from its origin, so its coordinates match the
 			// viewer's.

@@ -55,13 +55,13 @@ namespace CytaDex.CLBCreate.Author
         private void OnLoaded(object sender, RoutedEventArgs e)
         {            
             // Copied into a list so the lazy search runs only once.
-            List<ResizeThumb> tmp = new List<ResizeThumb>();
-            foreach(ResizeThumb dt in FindVisualChildren<ResizeThumb>(this.chrome))
+            List<ResizeThumb> thumbs = new List<ResizeThumb>();
+            foreach(ResizeThumb thumb in FindVisualChildren<ResizeThumb>(this.chrome))
             {
-                tmp.Add(dt);
+                thumbs.Add(thumb);
             }
 
-            ((DraggedFieldCtrl)this.chrome.DataContext).ResizeThumbs = tmp;
+            ((DraggedFieldCtrl)this.chrome.DataContext).ResizeThumbs = thumbs;
         }
 
         /// <summary>
