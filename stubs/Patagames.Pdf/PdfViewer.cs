@@ -47,15 +47,9 @@ namespace Patagames.Pdf.Net.Controls.Wpf
             set
             {
                 document = value;
-                CurrentIndex = 0;
                 InvalidateVisual();
             }
         }
-
-        /// <summary>
-        /// Index of the page shown at the top of the viewer.
-        /// </summary>
-        public int CurrentIndex { get; set; }
 
         /// <summary>
         /// Scrolls the page with that index into view.
