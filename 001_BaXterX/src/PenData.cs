@@ -76,14 +76,14 @@ namespace BaXterX
 
         public void appendStroke(List<Stroke> strokes)
         {
+            // The ordered-array options let the first append create the array.
+            PropertyOptions opt = new PropertyOptions ();
+            opt.IsArrayOrdered = true;
             foreach (Stroke stroke in strokes)
             {
                 CompressedStroke compressed_stroke = compressStroke(stroke);
 
                 string enc = XmpUtils.EncodeBase64(compressed_stroke.compressed_stroke);
-                // The ordered-array options let the first append create the array.
-                PropertyOptions opt = new PropertyOptions ();
-                opt.IsArrayOrdered = true;
                 m_xmp.AppendArrayItem (WGSS_NAMESPACE_URI, ElementNames.COMPRESSED_PEN_DATA, opt, enc, null);
             }
         }
